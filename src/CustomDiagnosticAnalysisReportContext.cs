@@ -17,6 +17,7 @@ namespace Sellerix.ByteParser.Analyzer
         SyntaxNodeAnalysisContext Context { get; }
         ImmutableDictionary<string, string>.Builder _parametersBuilder= ImmutableDictionary.CreateBuilder<string, string>();
         List<ReportRecord> _reportRecords = new List<ReportRecord>();
+        public int Count => _reportRecords.Count;
         public CustomDiagnosticAnalysisReportContext(SyntaxNodeAnalysisContext context)
         {
             Context = context;

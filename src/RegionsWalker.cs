@@ -1,3 +1,4 @@
+using Microsoft.CodeAnalysis;
 using Microsoft.CodeAnalysis.CSharp;
 using Microsoft.CodeAnalysis.CSharp.Syntax;
 using System.Collections.Generic;
@@ -28,7 +29,7 @@ namespace Sellerix.ByteParser.Analyzer
 
         public override void VisitTrivia(Microsoft.CodeAnalysis.SyntaxTrivia trivia)
         {
-            if(trivia.IsKind(SyntaxKind.PreprocessingMessage))
+            if(trivia.IsKind(SyntaxKind.PreprocessingMessageTrivia))
             {
                 var txt = trivia.ToFullString();
             }

@@ -145,6 +145,10 @@ namespace Sellerix.ByteParser.Analyzer
             // Runs after the loop because duplicates are only known once every order has been
             // grouped.
             ReportDuplicatedOrOutOfOrder(customContext, typeSymbol.IsAbstract  , propertiesByOrder, ordersInParent);
+            if (customContext.Count > 1)
+            {
+                Report(customContext, AnalyzerMessageDataCollection.FixAllMessageData, typeDeclaration, typeSymbol.Name);
+            }
             // Reports are buffered in the custom context and only emitted here.
             customContext.ReportAll();
         }
