@@ -46,6 +46,7 @@ namespace Sellerix.ByteParser.Analyzer
             [NotRequiredStructMemberMessageData.Id] = NotRequiredStructMemberMessageData ,
             [FixAllMessageData.Id] = FixAllMessageData ,
             [OutOfOrderMessageData.Id] = OutOfOrderMessageData,
+            [OrderUsedInParentMessageData.Id] = OrderUsedInParentMessageData,
             [FieldWillNotBeSerialized.Id] = FieldWillNotBeSerialized
         };
     }

@@ -49,6 +49,14 @@ namespace Sellerix.ByteParser.Analyzer
                 return;
             }
 
+            // Every part of a partial type sees all of its fields, so only the first part is
+            // checked and each field is reported once.
+            var firstDeclaration = objSymbol.DeclaringSyntaxReferences.First();
+            if (firstDeclaration.SyntaxTree != node.SyntaxTree || firstDeclaration.Span != node.Span)
+            {
+                return;
+            }
+
             var baseTypes = objSymbol.AllInterfaces;
             // AllInterfaces includes interfaces inherited through base types and other interfaces,
             // so indirect implementers are checked as well.
@@ -57,8 +65,7 @@ namespace Sellerix.ByteParser.Analyzer
                 return;
             }
 
-            // GetMembers covers every partial declaration, so each partial part reports the same
-            // fields again; Roslyn may merge duplicates only if location and message match.
+            // GetMembers covers every partial declaration.
             var members = objSymbol.GetMembers();
             var fields=members.OfType<IFieldSymbol>();
             foreach (var memberProp in fields)

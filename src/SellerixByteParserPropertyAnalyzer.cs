@@ -14,8 +14,8 @@ using System.Threading;
 namespace Sellerix.ByteParser.Analyzer
 {
     /// <summary>
-    /// Runs per class or struct declaration, so a partial type is analyzed once for each part and
-    /// only sees members through the full symbol.
+    /// Runs per class or struct declaration; a partial type is analyzed once, from its first part,
+    /// and sees members through the full symbol.
     /// </summary>
     [DiagnosticAnalyzer(LanguageNames.CSharp)]
     public class SellerixByteParserPropertyAnalyzer : DiagnosticAnalyzer
@@ -67,6 +67,14 @@ namespace Sellerix.ByteParser.Analyzer
                 return;
             }
 
+            // Every part of a partial type sees all of its members, so only the first part is
+            // analyzed and each issue is reported once.
+            var firstDeclaration = typeSymbol.DeclaringSyntaxReferences.First();
+            if (firstDeclaration.SyntaxTree != typeDeclaration.SyntaxTree || firstDeclaration.Span != typeDeclaration.Span)
+            {
+                return;
+            }
+
             // Only types implementing the marker interface directly or through a base or interface
             // are checked; everything else is skipped.
             if (!typeSymbol.AllInterfaces.Any(i => i.Equals(ibaseDTOType, SymbolEqualityComparer.Default)))
@@ -93,9 +101,9 @@ namespace Sellerix.ByteParser.Analyzer
 
                 if (dataMemberAttribute == null)
                 {
-                    // Abstract and computed properties may lack the attribute, since they hold no
-                    // state of their own to serialize.
-                    if(!property.IsAbstract && !IsPropertyComputed(model, property, context.CancellationToken))
+                    // Static, abstract and computed properties may lack the attribute, since they
+                    // hold no state of their own to serialize.
+                    if(!property.IsStatic && !property.IsAbstract && !IsPropertyComputed(model, property, context.CancellationToken))
                     {
                         Report(customContext, AnalyzerMessageDataCollection.NoDataMemberMessageData, property);
                     }
@@ -267,7 +275,12 @@ namespace Sellerix.ByteParser.Analyzer
                 return false;
             }
 
-            var getManagementOpperation = semanticModel.GetOperation(getManagementReference.GetSyntax(cancellationToken));
+            // The getter may stand in another part of a partial type, so the model of its own tree
+            // is used; the compiler hands analyzers cached models.
+            var getManagementSyntax = getManagementReference.GetSyntax(cancellationToken);
+#pragma warning disable RS1030
+            var getManagementOpperation = semanticModel.Compilation.GetSemanticModel(getManagementSyntax.SyntaxTree).GetOperation(getManagementSyntax, cancellationToken);
+#pragma warning restore RS1030
 
             if (getManagementOpperation == null)
             {

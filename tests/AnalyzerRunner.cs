@@ -24,13 +24,14 @@ namespace Sellerix.ByteParser.Analyzer.Tests
             .ToArray();
 
         /// <summary>
-        /// Returns each analyzer diagnostic as its id and message, in source order.
+        /// Returns each analyzer diagnostic as its id and message, in source order, file by file.
         /// </summary>
-        public static string[] Analyze(string source)
+        public static string[] Analyze(params string[] sources)
         {
-            var compilation = CSharpCompilation.Create("Snippet", new[] { CSharpSyntaxTree.ParseText(source) }, References, new CSharpCompilationOptions(OutputKind.DynamicallyLinkedLibrary));
+            var trees = sources.Select((source, index) => CSharpSyntaxTree.ParseText(source, path: "File" + index + ".cs"));
+            var compilation = CSharpCompilation.Create("Snippet", trees, References, new CSharpCompilationOptions(OutputKind.DynamicallyLinkedLibrary));
             return Diagnostics(compilation).Result
-                .OrderBy(d => d.Location.SourceSpan.Start).ThenBy(d => d.Id)
+                .OrderBy(d => d.Location.SourceTree?.FilePath).ThenBy(d => d.Location.SourceSpan.Start).ThenBy(d => d.Id)
                 .Select(d => d.Id + " " + d.GetMessage())
                 .ToArray();
         }

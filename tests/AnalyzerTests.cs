@@ -33,6 +33,23 @@ abstract class Dto : IBaseDTO
         }
 
         [Fact]
+        public void PartialTypeIsCheckedAcrossFiles()
+        {
+            var diagnostics = AnalyzerRunner.Analyze(Usings + @"
+partial class Dto : IBaseDTO
+{
+    [DataMember(Order = 0)] public int A { get; set; }
+}", @"
+partial class Dto
+{
+    int _count;
+    public int Count => _count;
+    public int Twice => 2;
+}");
+            Assert.Equal(new[] { "BP002 Property 'Count' doesn't have DataMemberAttribute" }, diagnostics);
+        }
+
+        [Fact]
         public void DataMemberWithoutNamedOrderIsReported()
         {
             var diagnostics = AnalyzerRunner.Analyze(Usings + @"
