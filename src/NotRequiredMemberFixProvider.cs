@@ -21,7 +21,7 @@ namespace Sellerix.ByteParser.Analyzer
     [ExportCodeFixProvider(LanguageNames.CSharp, Name = "NotRequiredMemberFixProvider"), Shared]
     public class NotRequiredMemberFixProvider : BaseOneFixProvider
     {
-        protected override string DiagnasticId => AnalyzerMessageDataCollection.NotRequiredStructMemberMessageData.Id;
+        protected override string DiagnosticId => AnalyzerMessageDataCollection.NotRequiredStructMemberMessageData.Id;
 
         protected override async Task<Document> FixCode(Document document, Diagnostic diagnostic, CancellationToken cancellationToken)
         {

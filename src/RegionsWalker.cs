@@ -11,7 +11,7 @@ namespace Sellerix.ByteParser.Analyzer
     /// </summary>
     class RegionsWalker : CSharpSyntaxWalker
     {
-        Stack<RegionDirectiveTriviaSyntax> _notclosedRegions = new Stack<RegionDirectiveTriviaSyntax>();
+        Stack<RegionDirectiveTriviaSyntax> _notClosedRegions = new Stack<RegionDirectiveTriviaSyntax>();
         List<(RegionDirectiveTriviaSyntax, EndRegionDirectiveTriviaSyntax)> _regions = new List<(RegionDirectiveTriviaSyntax, EndRegionDirectiveTriviaSyntax)>();
         /// <summary>
         /// Without StructuredTrivia depth the walker never descends into directive trivia and no
@@ -23,7 +23,7 @@ namespace Sellerix.ByteParser.Analyzer
 
         public override void VisitRegionDirectiveTrivia(RegionDirectiveTriviaSyntax node)
         {
-            _notclosedRegions.Push(node);
+            _notClosedRegions.Push(node);
             base.VisitRegionDirectiveTrivia(node);
         }
 
@@ -39,11 +39,11 @@ namespace Sellerix.ByteParser.Analyzer
         public override void VisitEndRegionDirectiveTrivia(EndRegionDirectiveTriviaSyntax node)
         {
             // An end directive with no open region is ignored rather than popping an empty stack.
-            if(_notclosedRegions.Count>0)
+            if(_notClosedRegions.Count>0)
             {
                 // Stack order makes nested regions close innermost first, matching how the
                 // directives nest.
-                _regions.Add((_notclosedRegions.Pop(), node));
+                _regions.Add((_notClosedRegions.Pop(), node));
             }
             
             base.VisitEndRegionDirectiveTrivia(node);

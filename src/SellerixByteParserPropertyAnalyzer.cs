@@ -165,7 +165,7 @@ namespace Sellerix.ByteParser.Analyzer
         /// Walks base types up to but not including object; the starting type's own properties are
         /// not included.
         /// </summary>
-        private static List<int> GetOrdersInParent(INamedTypeSymbol typeSymbol, INamedTypeSymbol stopBaseSymbol, INamedTypeSymbol dataMemberAttribyteSymbol)
+        private static List<int> GetOrdersInParent(INamedTypeSymbol typeSymbol, INamedTypeSymbol stopBaseSymbol, INamedTypeSymbol dataMemberAttributeSymbol)
         {
             INamedTypeSymbol curType = typeSymbol.BaseType;
             List<int> propertiesOrdersInParent = new List<int>();
@@ -173,7 +173,7 @@ namespace Sellerix.ByteParser.Analyzer
             {
                 foreach (var member in curType.GetMembers().OfType<IPropertySymbol>())
                 {
-                    int? propOrder = GetOrder(member.GetAttributes().FirstOrDefault(attr => dataMemberAttribyteSymbol.Equals(attr.AttributeClass, SymbolEqualityComparer.Default)));
+                    int? propOrder = GetOrder(member.GetAttributes().FirstOrDefault(attr => dataMemberAttributeSymbol.Equals(attr.AttributeClass, SymbolEqualityComparer.Default)));
                     if (propOrder != null)
                     {
                         propertiesOrdersInParent.Add(propOrder.Value);
@@ -220,7 +220,7 @@ namespace Sellerix.ByteParser.Analyzer
         /// Orders are expected to run 0, 1, 2 and so on, skipping values taken by base types. With
         /// base orders {0, 2}, the expected sequence is 1, 3, 4.
         /// </summary>
-        private static void ReportDuplicatedOrOutOfOrder(CustomDiagnosticAnalysisReportContext context, bool abstractClass, Dictionary<int, List<IPropertySymbol>> propertiesByOrder, List<int> paretnOrders)
+        private static void ReportDuplicatedOrOutOfOrder(CustomDiagnosticAnalysisReportContext context, bool abstractClass, Dictionary<int, List<IPropertySymbol>> propertiesByOrder, List<int> parentOrders)
         {
             int GetNextExpectedOrder(int previousExpected, List<int> parent)
             {
@@ -230,7 +230,7 @@ namespace Sellerix.ByteParser.Analyzer
                 return previousExpected;
             }
 
-            var expetedOrder = GetNextExpectedOrder(-1, paretnOrders);
+            var expectedOrder = GetNextExpectedOrder(-1, parentOrders);
 
             foreach (var pair in propertiesByOrder.OrderBy(kv => kv.Key))
             {
@@ -238,7 +238,7 @@ namespace Sellerix.ByteParser.Analyzer
                 {
                     // A base-type clash wins over duplicate and out-of-sequence reports, so each
                     // property gets at most one order diagnostic.
-                    if (paretnOrders.Contains(pair.Key))
+                    if (parentOrders.Contains(pair.Key))
                     {
                         Report(context, AnalyzerMessageDataCollection.OrderUsedInParentMessageData, property, pair.Key);
 
@@ -247,7 +247,7 @@ namespace Sellerix.ByteParser.Analyzer
                     {
                         Report(context, AnalyzerMessageDataCollection.DuplicatedOrderMessageData, property);
                     }
-                    else if (pair.Key != expetedOrder && !abstractClass)
+                    else if (pair.Key != expectedOrder && !abstractClass)
                     {
                         Report(context, AnalyzerMessageDataCollection.OutOfOrderMessageData, property);
                     }
@@ -255,7 +255,7 @@ namespace Sellerix.ByteParser.Analyzer
                     // Every property in a group advances the expected order, so each duplicate
                     // uses up a slot. With orders {0, 0, 1}, the property with order 1 is expected
                     // at 2 and is reported as out of sequence.
-                    expetedOrder = GetNextExpectedOrder(expetedOrder, paretnOrders);
+                    expectedOrder = GetNextExpectedOrder(expectedOrder, parentOrders);
                 }
             }
         }
@@ -279,15 +279,15 @@ namespace Sellerix.ByteParser.Analyzer
             // is used; the compiler hands analyzers cached models.
             var getManagementSyntax = getManagementReference.GetSyntax(cancellationToken);
 #pragma warning disable RS1030
-            var getManagementOpperation = semanticModel.Compilation.GetSemanticModel(getManagementSyntax.SyntaxTree).GetOperation(getManagementSyntax, cancellationToken);
+            var getManagementOperation = semanticModel.Compilation.GetSemanticModel(getManagementSyntax.SyntaxTree).GetOperation(getManagementSyntax, cancellationToken);
 #pragma warning restore RS1030
 
-            if (getManagementOpperation == null)
+            if (getManagementOperation == null)
             {
                 return false;
             }
 
-            foreach (var reference in getManagementOpperation.DescendantsAndSelf().OfType<IFieldReferenceOperation>())
+            foreach (var reference in getManagementOperation.DescendantsAndSelf().OfType<IFieldReferenceOperation>())
             {
                 if (SymbolEqualityComparer.Default.Equals(reference.Member.ContainingType, propertySymbol.ContainingType) &&
                     !(reference.Member is IFieldSymbol f && (f.IsConst || reference.Member.IsStatic)))
@@ -299,7 +299,7 @@ namespace Sellerix.ByteParser.Analyzer
             return true;
         }
 
-        private static bool CheckAllConstrouctors(SemanticModel semanticModel, INamedTypeSymbol typeDeclaration, List<IPropertySymbol> properties)
+        private static bool CheckAllConstructors(SemanticModel semanticModel, INamedTypeSymbol typeDeclaration, List<IPropertySymbol> properties)
         {
             foreach (var constructor in typeDeclaration.Constructors)
             {

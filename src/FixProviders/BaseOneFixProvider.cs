@@ -13,17 +13,17 @@ namespace Sellerix.ByteParser.Analyzer.FixProviders
     /// </summary>
     public abstract class BaseOneFixProvider : CodeFixProvider
     {
-        protected abstract string DiagnasticId { get; }
+        protected abstract string DiagnosticId { get; }
 
         protected abstract Task<Document> FixCode(Document document, Diagnostic diagnostic, CancellationToken cancellationToken);
 
-        public sealed override ImmutableArray<string> FixableDiagnosticIds => ImmutableArray.Create(DiagnasticId);
+        public sealed override ImmutableArray<string> FixableDiagnosticIds => ImmutableArray.Create(DiagnosticId);
 
         public sealed override FixAllProvider GetFixAllProvider() => WellKnownFixAllProviders.BatchFixer;
 
         public sealed override Task RegisterCodeFixesAsync(CodeFixContext context)
         {
-            var title = AnalyzerMessageDataCollection.GetById(DiagnasticId).FixMessage;
+            var title = AnalyzerMessageDataCollection.GetById(DiagnosticId).FixMessage;
             foreach (var diagnostic in context.Diagnostics)
             {
                 context.RegisterCodeFix(CodeAction.Create(title, cancellationToken => FixCode(context.Document, diagnostic, cancellationToken), title), diagnostic);
