@@ -27,7 +27,7 @@ namespace Sellerix.ByteParser.Analyzer
         public static readonly DuplicatedOrderMessageData DuplicatedOrderMessageData = new DuplicatedOrderMessageData();
         public static readonly NoGetterMessageData NoGetterMessageData = new NoGetterMessageData();
         public static readonly NotRequiredStructMemberMessageData NotRequiredStructMemberMessageData = new NotRequiredStructMemberMessageData();
-        public static readonly MultipleDesignIssuesMessageData FixAllMessageData = new MultipleDesignIssuesMessageData();
+        public static readonly MultipleDesignIssuesMessageData MultipleDesignIssuesMessageData = new MultipleDesignIssuesMessageData();
         public static readonly OutOfOrderMessageData OutOfOrderMessageData = new OutOfOrderMessageData();
         public static readonly OrderUsedInParentMessageData OrderUsedInParentMessageData = new OrderUsedInParentMessageData();
         public static readonly FieldWillNotBeSerialized FieldWillNotBeSerialized = new FieldWillNotBeSerialized();
@@ -44,7 +44,7 @@ namespace Sellerix.ByteParser.Analyzer
             [DuplicatedOrderMessageData.Id] = DuplicatedOrderMessageData ,
             [NoGetterMessageData.Id] = NoGetterMessageData ,
             [NotRequiredStructMemberMessageData.Id] = NotRequiredStructMemberMessageData ,
-            [FixAllMessageData.Id] = FixAllMessageData ,
+            [MultipleDesignIssuesMessageData.Id] = MultipleDesignIssuesMessageData ,
             [OutOfOrderMessageData.Id] = OutOfOrderMessageData,
             [OrderUsedInParentMessageData.Id] = OrderUsedInParentMessageData,
             [FieldWillNotBeSerialized.Id] = FieldWillNotBeSerialized

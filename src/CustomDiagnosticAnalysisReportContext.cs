@@ -30,9 +30,9 @@ namespace Sellerix.ByteParser.Analyzer
             _parametersBuilder[key] = value;
         }
 
-        public void AddReport(DiagnosticDescriptor diagnosticDescriptor, Location node, params object[] parameters)
+        public void AddReport(DiagnosticDescriptor diagnosticDescriptor, Location location, params object[] parameters)
         {
-            _reportRecords.Add(new ReportRecord (diagnosticDescriptor, node, parameters));
+            _reportRecords.Add(new ReportRecord (diagnosticDescriptor, location, parameters));
         }
 
         /// <summary>

@@ -42,19 +42,19 @@ namespace Sellerix.ByteParser.Analyzer
 
             // Only an attribute written literally as DataMember matches; an alias, a qualified
             // name or the Attribute suffix is not found, and the document is returned unchanged.
-            var orderAtribute = property.AttributeLists.Count == 0 ? null :
+            var dataMemberAttribute = property.AttributeLists.Count == 0 ? null :
                 property.AttributeLists
                 .SelectMany(l => l.Attributes)
                 .FirstOrDefault(attr => attr.Name.NormalizeWhitespace("    ", "\r\n").ToFullString() == "DataMember");
 
-            if (orderAtribute is null)
+            if (dataMemberAttribute is null)
             {
                 return document;
             }
 
             // Only the attribute node is swapped, leaving the rest of the property and its trivia
             // as written.
-            var newNode = root.ReplaceNode(orderAtribute, orderAtribute.AddRequiredToAttribute (generator));
+            var newNode = root.ReplaceNode(dataMemberAttribute, dataMemberAttribute.AddRequiredToAttribute (generator));
             var newDocument = document.WithSyntaxRoot(newNode);
 
             return newDocument;

@@ -43,21 +43,21 @@ namespace Sellerix.ByteParser.Analyzer
             {
                 return;
             }
-            var objSymbol = model.GetDeclaredSymbol(node);
-            if (objSymbol is null)
+            var typeSymbol = model.GetDeclaredSymbol(node);
+            if (typeSymbol is null)
             {
                 return;
             }
 
             // Every part of a partial type sees all of its fields, so only the first part is
             // checked and each field is reported once.
-            var firstDeclaration = objSymbol.DeclaringSyntaxReferences.First();
+            var firstDeclaration = typeSymbol.DeclaringSyntaxReferences.First();
             if (firstDeclaration.SyntaxTree != node.SyntaxTree || firstDeclaration.Span != node.Span)
             {
                 return;
             }
 
-            var baseTypes = objSymbol.AllInterfaces;
+            var baseTypes = typeSymbol.AllInterfaces;
             // AllInterfaces includes interfaces inherited through base types and other interfaces,
             // so indirect implementers are checked as well.
             if (!baseTypes.Any(i => i.Equals(ibaseDTOType, SymbolEqualityComparer.Default)))
@@ -66,18 +66,18 @@ namespace Sellerix.ByteParser.Analyzer
             }
 
             // GetMembers covers every partial declaration.
-            var members = objSymbol.GetMembers();
+            var members = typeSymbol.GetMembers();
             var fields=members.OfType<IFieldSymbol>();
-            foreach (var memberProp in fields)
+            foreach (var field in fields)
             {
                 // A field is reported only when it carries the DataMember attribute; unmarked
                 // fields pass silently. The check is by symbol, so aliases and qualified names
                 // match.
-                if (!(memberProp.GetAttributes().FirstOrDefault(attr => dataMemberAttributeType.Equals(attr.AttributeClass, SymbolEqualityComparer.Default)) is null))
+                if (!(field.GetAttributes().FirstOrDefault(attr => dataMemberAttributeType.Equals(attr.AttributeClass, SymbolEqualityComparer.Default)) is null))
                 {
                     var rule = AnalyzerMessageDataCollection.FieldWillNotBeSerialized;
                     // A field declared in several places reports only at its first location.
-                    context.ReportDiagnostic(Diagnostic.Create(rule.DiagnosticDescriptor, memberProp.Locations.First(),memberProp.Name));
+                    context.ReportDiagnostic(Diagnostic.Create(rule.DiagnosticDescriptor, field.Locations.First(),field.Name));
                 }
             }
         }

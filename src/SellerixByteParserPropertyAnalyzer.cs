@@ -31,7 +31,7 @@ namespace Sellerix.ByteParser.Analyzer
                     AnalyzerMessageDataCollection.NoGetterMessageData.DiagnosticDescriptor,
                     AnalyzerMessageDataCollection.DuplicatedOrderMessageData.DiagnosticDescriptor,
                     AnalyzerMessageDataCollection.NotRequiredStructMemberMessageData.DiagnosticDescriptor,
-                    AnalyzerMessageDataCollection.FixAllMessageData.DiagnosticDescriptor,
+                    AnalyzerMessageDataCollection.MultipleDesignIssuesMessageData.DiagnosticDescriptor,
                     AnalyzerMessageDataCollection.OutOfOrderMessageData.DiagnosticDescriptor,
                     AnalyzerMessageDataCollection.OrderUsedInParentMessageData.DiagnosticDescriptor);
             }
@@ -155,7 +155,7 @@ namespace Sellerix.ByteParser.Analyzer
             ReportDuplicatedOrOutOfOrder(customContext, typeSymbol.IsAbstract  , propertiesByOrder, ordersInParent);
             if (customContext.Count > 1)
             {
-                Report(customContext, AnalyzerMessageDataCollection.FixAllMessageData, typeDeclaration, typeSymbol.Name);
+                Report(customContext, AnalyzerMessageDataCollection.MultipleDesignIssuesMessageData, typeDeclaration, typeSymbol.Name);
             }
             // Reports are buffered in the custom context and only emitted here.
             customContext.ReportAll();
@@ -268,26 +268,26 @@ namespace Sellerix.ByteParser.Analyzer
         private static bool IsPropertyComputed(SemanticModel semanticModel, IPropertySymbol propertySymbol, CancellationToken cancellationToken)
         {
             // A getter declared in more than one place is treated as not computed.
-            SyntaxReference getManagementReference = propertySymbol.GetMethod?.DeclaringSyntaxReferences.SingleOrDefault();
+            SyntaxReference getterReference = propertySymbol.GetMethod?.DeclaringSyntaxReferences.SingleOrDefault();
 
-            if (getManagementReference == null)
+            if (getterReference == null)
             {
                 return false;
             }
 
             // The getter may stand in another part of a partial type, so the model of its own tree
             // is used; the compiler hands analyzers cached models.
-            var getManagementSyntax = getManagementReference.GetSyntax(cancellationToken);
+            var getterSyntax = getterReference.GetSyntax(cancellationToken);
 #pragma warning disable RS1030
-            var getManagementOperation = semanticModel.Compilation.GetSemanticModel(getManagementSyntax.SyntaxTree).GetOperation(getManagementSyntax, cancellationToken);
+            var getterOperation = semanticModel.Compilation.GetSemanticModel(getterSyntax.SyntaxTree).GetOperation(getterSyntax, cancellationToken);
 #pragma warning restore RS1030
 
-            if (getManagementOperation == null)
+            if (getterOperation == null)
             {
                 return false;
             }
 
-            foreach (var reference in getManagementOperation.DescendantsAndSelf().OfType<IFieldReferenceOperation>())
+            foreach (var reference in getterOperation.DescendantsAndSelf().OfType<IFieldReferenceOperation>())
             {
                 if (SymbolEqualityComparer.Default.Equals(reference.Member.ContainingType, propertySymbol.ContainingType) &&
                     !(reference.Member is IFieldSymbol f && (f.IsConst || reference.Member.IsStatic)))
@@ -317,8 +317,8 @@ namespace Sellerix.ByteParser.Analyzer
                     // in blocks or branches are not seen.
                     foreach (var expression in constructorDeclaration.Body.Statements.OfType<ExpressionStatementSyntax>().Select(e => e.Expression).OfType<AssignmentExpressionSyntax>())
                     {
-                        var leftField = semanticModel.GetSymbolInfo(expression.Left);
-                        if ((leftField.Symbol as IPropertySymbol) is var property && property != null)
+                        var leftSymbolInfo = semanticModel.GetSymbolInfo(expression.Left);
+                        if ((leftSymbolInfo.Symbol as IPropertySymbol) is var property && property != null)
                         {
                             left.Remove(property);
                         }
@@ -328,9 +328,9 @@ namespace Sellerix.ByteParser.Analyzer
                 {
                     if((constructorDeclaration.ExpressionBody.Expression as AssignmentExpressionSyntax) is AssignmentExpressionSyntax expression && expression != null)
                     {
-                        if ((expression.Left as TupleExpressionSyntax) is TupleExpressionSyntax left1 && left1 != null)
+                        if ((expression.Left as TupleExpressionSyntax) is TupleExpressionSyntax leftTuple && leftTuple != null)
                         {                            
-                            foreach (var argument in left1.Arguments)
+                            foreach (var argument in leftTuple.Arguments)
                             {
                                 // Tuple targets are matched to properties by their source text, so
                                 // a qualified target such as this.X does not match X.
