@@ -55,9 +55,8 @@ namespace Sellerix.ByteParser.Analyzer
             // Only the attribute node is swapped, leaving the rest of the property and its trivia
             // as written.
             var newNode = root.ReplaceNode(dataMemberAttribute, dataMemberAttribute.AddRequiredToAttribute (generator));
-            var newDocument = document.WithSyntaxRoot(newNode);
 
-            return newDocument;
+            return document.WithSyntaxRoot(newNode);
         }
     }
 }

@@ -57,27 +57,23 @@ namespace Sellerix.ByteParser.Analyzer
                 return;
             }
 
-            var baseTypes = typeSymbol.AllInterfaces;
             // AllInterfaces includes interfaces inherited through base types and other interfaces,
             // so indirect implementers are checked as well.
-            if (!baseTypes.Any(i => i.Equals(ibaseDTOType, SymbolEqualityComparer.Default)))
+            if (!typeSymbol.AllInterfaces.Any(i => i.Equals(ibaseDTOType, SymbolEqualityComparer.Default)))
             {
                 return;
             }
 
             // GetMembers covers every partial declaration.
-            var members = typeSymbol.GetMembers();
-            var fields=members.OfType<IFieldSymbol>();
-            foreach (var field in fields)
+            foreach (var field in typeSymbol.GetMembers().OfType<IFieldSymbol>())
             {
                 // A field is reported only when it carries the DataMember attribute; unmarked
                 // fields pass silently. The check is by symbol, so aliases and qualified names
                 // match.
                 if (!(field.GetAttributes().FirstOrDefault(attr => dataMemberAttributeType.Equals(attr.AttributeClass, SymbolEqualityComparer.Default)) is null))
                 {
-                    var rule = AnalyzerMessageDataCollection.FieldWillNotBeSerialized;
                     // A field declared in several places reports only at its first location.
-                    context.ReportDiagnostic(Diagnostic.Create(rule.DiagnosticDescriptor, field.Locations.First(),field.Name));
+                    context.ReportDiagnostic(Diagnostic.Create(AnalyzerMessageDataCollection.FieldWillNotBeSerialized.DiagnosticDescriptor, field.Locations.First(),field.Name));
                 }
             }
         }

@@ -193,9 +193,9 @@ namespace Sellerix.ByteParser.Analyzer
 
             // An order given as a constructor argument rather than the named Order argument is not
             // seen and reads as null.
-            if (namedArg.Key != null && namedArg.Value.Value is int)
+            if (namedArg.Key != null && namedArg.Value.Value is int order)
             {
-                return (int)namedArg.Value.Value;
+                return order;
             }
 
             return null;
@@ -209,9 +209,9 @@ namespace Sellerix.ByteParser.Analyzer
             }
             var namedArg = attributeData.NamedArguments.FirstOrDefault(arg => arg.Key == "IsRequired");
 
-            if (namedArg.Value.Value is bool)
+            if (namedArg.Value.Value is bool isRequired)
             {
-                return (bool)namedArg.Value.Value;
+                return isRequired;
             }
             return null;
         }
@@ -318,7 +318,7 @@ namespace Sellerix.ByteParser.Analyzer
                     foreach (var expression in constructorDeclaration.Body.Statements.OfType<ExpressionStatementSyntax>().Select(e => e.Expression).OfType<AssignmentExpressionSyntax>())
                     {
                         var leftSymbolInfo = semanticModel.GetSymbolInfo(expression.Left);
-                        if ((leftSymbolInfo.Symbol as IPropertySymbol) is var property && property != null)
+                        if (leftSymbolInfo.Symbol is IPropertySymbol property)
                         {
                             left.Remove(property);
                         }
@@ -326,9 +326,9 @@ namespace Sellerix.ByteParser.Analyzer
                 }
                 else if (constructorDeclaration?.ExpressionBody != null)
                 {
-                    if((constructorDeclaration.ExpressionBody.Expression as AssignmentExpressionSyntax) is AssignmentExpressionSyntax expression && expression != null)
+                    if(constructorDeclaration.ExpressionBody.Expression is AssignmentExpressionSyntax expression)
                     {
-                        if ((expression.Left as TupleExpressionSyntax) is TupleExpressionSyntax leftTuple && leftTuple != null)
+                        if (expression.Left is TupleExpressionSyntax leftTuple)
                         {                            
                             foreach (var argument in leftTuple.Arguments)
                             {
